@@ -38,10 +38,10 @@ public class AiAct_AimAtTargetTileInstance : ActionNodeInstance
             // The direction comes from the vector between the host tile and the target tile, cast
             // to an index in a range of 12 values.
             int index = (int)AimDirectionExtensions.VectorToAimDirection(Host.ParentTile.GlobalLocation - Tree.Properties.targetTile.GlobalLocation, 180f);
-            if(Vector2.Distance(Host.ParentTile.GlobalLocation, Tree.Properties.targetTile.GlobalLocation) > Vector2.Distance(Host.ParentTile.GlobalLocation, Host.Aim.AimTarget.GlobalLocation))
+            if(Vector2.Distance(Host.ParentTile.GlobalLocation, Tree.Properties.targetTile.GlobalLocation) < Vector2.Distance(Host.ParentTile.GlobalLocation, Host.Aim.AimTarget.GlobalLocation))
             {
-                // Adding 6 and wrapping at 12 selects the opposite index, for example 8 becomes 14
-                // and then 2.
+                // A target nearer than the aim target needs the opposite direction, which shortens
+                // the aim. Adding 6 and wrapping at 12 selects it, for example 8 becomes 14 and then 2.
                 index += 6;
                 if (index >= 12)
                     index -= 12;

@@ -99,6 +99,10 @@ public class BehaviourTreeInstance
             {
                 SetNewBehaviour();
             }
+            else if (SelectedSlot.ExitBranchIfFalse) //If conditions isn't met and the slot says so, leave the branch.
+            {
+                ReturnToBranch();
+            }
             else //If conditions isn't met, calculate slot again.
             {
                 // Clearing the action keeps the next call on the slot-selection path.

@@ -66,12 +66,12 @@ public class ClientTile
     /// </summary>
     public void PrecalculateSurroundingTiles()
     {
-        // 12 surrounding positions are stored; the directions those indexes mean come from
-        // GetSurroundingClientTile.
+        // 12 surrounding positions are stored, looked up in this tile's own world; the directions
+        // those indexes mean come from RawLocationData.GetSurroundingTileLocation.
         surroundingTiles = new ClientTile[12];
         for (int i = 0; i < surroundingTiles.Length; i++)
         {
-            surroundingTiles[i] = TileLocation.GetSurroundingClientTile(i, 1);
+            surroundingTiles[i] = ClientWorld.GetTile(RawLocationData.GetSurroundingTileLocation(TileLocation, i, 1));
         }
     }
 

@@ -64,7 +64,7 @@ public class DefaultCreatureInputHandler : CreatureInputHandler
     /// </summary>
     public bool MoveToDirection(InputEvent _e)
     {
-        // Parameters[0] is read as a MoveDirection, so an empty list is consumed as a no-op.
+        // An empty list is consumed as a no-op.
         if (_e.Parameters.Count == 0)
             return true;
         if (IsBusy())
@@ -73,7 +73,11 @@ public class DefaultCreatureInputHandler : CreatureInputHandler
             return false;
         if (mover.enabled)
             return true;
-        mover.MoveToDirection((MoveDirection)_e.Parameters[0]);
+        // One parameter is a MoveDirection; two are read as an x/y vector and converted.
+        if (_e.Parameters.Count < 2)
+            mover.MoveToDirection((MoveDirection)_e.Parameters[0]);
+        else
+            mover.MoveToDirection(new Vector2(_e.Parameters[0], _e.Parameters[1]).VectorToMoveDirection());
 
         return true;
     }

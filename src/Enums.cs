@@ -92,3 +92,49 @@ public enum ObjectSpawnPoolType {
     drop,
     projectile,
 }
+
+/// <summary>
+/// Twelve 30° steps counter-clockwise from Left. Even values are the between-hex diagonals, and +6
+/// is the opposite direction.
+/// </summary>
+public enum AimDirection {
+    None = -1,
+    Left = 0,
+    LeftUp = 1,
+    UpLeft = 2,
+    Up = 3,
+    UpRight = 4,
+    RightUp = 5,
+    Right = 6,
+    RightDown = 7,
+    DownRight = 8,
+    Down = 9,
+    DownLeft = 10,
+    LeftDown = 11
+}
+
+/// <summary>
+/// Grouped in blocks of 20; InputEvent.IsNonstackable treats types in one block as comparable.
+/// </summary>
+public enum InputEventType {
+    moveToDirection = 0,
+    moveToTile = 1,
+    aim = 20,
+    inventoryMove = 40,
+    inventoryUse = 60,
+    drop = 80,
+    switchPlayer = 100
+}
+
+public enum CollisionEventType {
+    none,
+    damage
+}
+
+public enum InventoryItemClass {
+    none
+}
+
+public enum MatId {
+    soil
+}

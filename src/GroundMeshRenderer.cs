@@ -127,6 +127,7 @@ public class GroundMeshRenderer : MonoBehaviour
 
     private void OnValidate()
     {
+        ValidateTextureTilingProperties();
     }
 
     private void ValidateTextureTilingProperties()
@@ -244,7 +245,7 @@ public class GroundMeshRenderer : MonoBehaviour
 
     private void Update()
     {
-        if(!updateBasics && !updateUvs && !updateBasics)
+        if(!updateVertices && !updateUvs && !updateBasics)
         {
             return;
         }

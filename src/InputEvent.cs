@@ -39,6 +39,9 @@ public class InputEvent
         waitIfBusy = _waitIfBusy;
     }
 
+    public InputEvent(InputEventType _inputEventType, int _parameter, bool _overrideNonstackables = true, bool _waitIfBusy = false)
+        : this(_inputEventType, new List<int> { _parameter }, _overrideNonstackables, _waitIfBusy) { }
+
     public InputEventType InputEventType
     {
         get

@@ -27,7 +27,7 @@ public class Inv_Gun : InventoryItemSO
         base.OnUse(aim);
         // Sets the cooldown that InventoryStack.TryUse copies after this call.
         aim.NextUse = Time.realtimeSinceStartup + reloadTime;
-        Cobj_Projectile spawnedClientObject = (Cobj_Projectile)ObjectSpawner.instance.SpawnClientObject(new SpawnTask(projectilePrefab, aim.ClientObject.ParentTile.TileLocation), aim.ClientObject.TeamId);
+        Cobj_Projectile spawnedClientObject = (Cobj_Projectile)ObjectSpawner.instance.SpawnClientObject(new SpawnTask(projectilePrefab, (RawLocationData)aim.ClientObject.ParentTile.TileLocation), aim.ClientObject.TeamId);
         // The projectile takes the rotation of the shooter's first renderer object, so
         // RendererObjects must not be empty.
         spawnedClientObject.transform.eulerAngles = aim.ClientObject.RendererObjects[0].transform.localEulerAngles;

@@ -121,10 +121,13 @@ public class InventoryStack
     /// </summary>
     public bool TryDrop(ClientTile origin, ClientTile target)
     {
-        if (Reference == null)
+        if (Reference == null || target == null)
             return false;
-
-        return false;
+        Cobj_Item item = ObjectSpawner.instance.Spawn(ObjectSpawnPoolType.drop, 0, target) as Cobj_Item;
+        if (item == null)
+            return false;
+        item.Stack.LootOtherStack(this);
+        return true;
     }
 
 

@@ -15,6 +15,7 @@ public class LevelManager : MonoBehaviour
         world.CreateBlankWorld();
 
         clientWorld = new ClientWorld(world);
+        clientWorld.LoadWorld();
     }
 
     private void Start()
@@ -49,6 +50,7 @@ public class LevelManager : MonoBehaviour
         world.CreateBlankWorld();
 
         clientWorld = new ClientWorld(world);
+        clientWorld.LoadWorld();
 
         Start();
     }
