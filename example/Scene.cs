@@ -93,7 +93,7 @@ public class GameScene
     private static void BuildPrefabs(GameScene s)
     {
         s.Gun = Asset<Inv_Gun>(("itemName", "Gun"), ("fillmentName", "Gun"), ("maxStack", (short)20), ("consumeDistance", (short)5));
-        s.Pickaxe = Asset<Inv_Pickaxe>(("itemName", "Pickaxe"), ("consumePerUse", (short)0), ("consumeDistance", (short)2));
+        s.Pickaxe = Asset<Inv_Pickaxe>(("itemName", "Pickaxe"), ("fillmentName", ""), ("consumePerUse", (short)0), ("consumeDistance", (short)2));
         s.Soil = Asset<Inv_Soil>(("itemName", "Soil"), ("fillmentName", "Soil"), ("maxStack", (short)20), ("consumeDistance", (short)2));
 
         GameObject effect = Prefab("HitEffect");

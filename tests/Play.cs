@@ -37,8 +37,13 @@ public static class Play
             tile.UpdateTile(height, 5);
     }
 
-    public static Cobj_HumanoidCreature Enemy(ClientTile tile, byte team = 0) =>
-        (Cobj_HumanoidCreature)ObjectSpawner.instance.Spawn(ObjectSpawnPoolType.creature, 0, tile, team);
+    /// <summary>A humanoid of the team on the tile, run by the given tree; by default one with no branches, which does nothing.</summary>
+    public static Cobj_HumanoidCreature Enemy(ClientTile tile, byte team = 0, BehaviourTreeSO tree = null)
+    {
+        Cobj_HumanoidCreature creature = (Cobj_HumanoidCreature)ObjectSpawner.instance.Spawn(ObjectSpawnPoolType.creature, 0, tile, team);
+        creature.TakeControl(new AiCreatureController(creature, tree ?? ScriptableObject.CreateInstance<BehaviourTreeSO>()));
+        return creature;
+    }
 
     public static T Asset<T>(params (string, object)[] values) where T : ScriptableObject => Fields.Set(ScriptableObject.CreateInstance<T>(), values);
 
