@@ -28,7 +28,7 @@ public class GameSession
     /// </summary>
     public string Execute(string line)
     {
-        int frames = 2;
+        int frames = 3;
         foreach (string word in line.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
             string[] axis = word.Split('=');
