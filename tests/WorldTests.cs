@@ -15,6 +15,9 @@ public class WorldTests
         Assert.Equal(4096, preview.RenderedTiles());
         Assert.Equal(4096 * 14, mesh.vertices.Length);
         Assert.Equal(4096 * 30, mesh.triangles.Length);
+        ClientWorld world = Fields.Get<ClientWorld>(preview.Level, "clientWorld");
+        int tile = world.Chunks[1, 1].Tiles[5, 5].MeshProperties.TileIndex, up = world.Chunks[1, 1].Tiles[5, 4].MeshProperties.TileIndex;
+        Assert.Equal(up * 14 + 12, mesh.triangles[tile * 30 + 20]);
         Vector2[] uvs = mesh.uv;
         Assert.Equal("rendered tiles 4096, ground mesh vertices 57344\n", preview.Execute("regenerate"));
         Assert.NotEqual(uvs, mesh.uv);
