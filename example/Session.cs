@@ -28,19 +28,18 @@ public class GameSession
     /// </summary>
     public string Execute(string line)
     {
-        int frames = 3;
-        foreach (string word in line.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        bool waiting = words.Length == 2 && words[0] == "wait";
+        int frames = waiting ? int.Parse(words[1]) : 3;
+        foreach (string word in waiting ? new string[0] : words)
         {
             string[] axis = word.Split('=');
             string keyName = word.Length == 1 && char.IsDigit(word[0]) ? "Alpha" + word : word;
             if (word == "play") Scene.Buttons.Play();
-            else if (word == "wait") frames = 0;
-            else if (frames == 0 && int.TryParse(word, out int n)) frames = n;
             else if (axis.Length == 2) Input.SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
-            else if (!int.TryParse(keyName, out _) && Enum.TryParse(keyName, out KeyCode key)) Input.PressKey(key);
+            else if (char.IsLetter(keyName[0]) && Enum.TryParse(keyName, out KeyCode key)) Input.PressKey(key);
             else Input.PressButton(word);
         }
-        bool waiting = line.Trim().StartsWith("wait");
         for (int i = 0; i < frames || (!waiting && i < 500 && Busy()); i++)
         {
             PlaceKeyboard();
@@ -119,7 +118,7 @@ public class PreviewSession
         Vector3[] vertices = Fields.Get<Mesh>(Ground, "mesh").vertices;
         int count = 0;
         for (int i = 0; i < vertices.Length; i += 14)
-            if (vertices.Skip(i).Take(14).Any(v => v != Vector3.zero)) count++;
+            if (new ArraySegment<Vector3>(vertices, i, 14).Any(v => v != Vector3.zero)) count++;
         return count;
     }
 
