@@ -32,7 +32,7 @@ public class AiAct_MovePatternInstance : ActionNodeInstance
 
         // Example with counts 2 and 1: steps run (0,0), (0,1), (1,0), and then Item1 reaches 2, so
         // the action completes.
-        if (counter.Item2 >= Reference.Pattern[counter.Item1].Count) //  Check if you've done enough steps from a series.
+        if (counter.Item1 < Reference.Pattern.Count && counter.Item2 >= Reference.Pattern[counter.Item1].Count) //  Check if you've done enough steps from a series.
         {
             counter.Item2 = 0;
             counter.Item1++; //  If you've done enough steps from series, increase series.

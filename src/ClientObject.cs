@@ -83,7 +83,10 @@ public abstract class ClientObject : BaseObject
             SetParentChunk(ParentTile.ClientChunk);
         }
         else
+        {
+            parentTile = null;
             SetParentChunk(null);
+        }
     }
 
     private void SetParentChunk(ClientChunk _newParentChunk)
@@ -92,12 +95,13 @@ public abstract class ClientObject : BaseObject
             return;
         if (ParentChunk != null)
             ParentChunk.DeregisterObject(this);
-        // After deregistering with a null target, parentChunk still refers to the old chunk.
         if (_newParentChunk != null)
         {
             parentChunk = _newParentChunk;
             ParentChunk.RegisterObject(this);
         }
+        else
+            parentChunk = null;
     }
 
     /// <summary>
@@ -162,6 +166,7 @@ public abstract class ClientObject : BaseObject
     public virtual void OnTileHeightChange()
     {
         ObjectHeight = ParentTile.CurrentHeight;
+        transform.position = ParentTile.GlobalPosition;
     }
 
     public virtual void OnUpdateInputs()

@@ -19,7 +19,7 @@ public class DeathKnock : MonoBehaviour
             timer = 1f;
             enabled = false;
         }
-        // Sets the root's z angle from the curve and moves its old z angle into x; y is kept.
-        transform.root.eulerAngles = new Vector3(transform.root.eulerAngles.z, transform.root.eulerAngles.y, curve.Evaluate(timer));
+        // Sets the root's z angle from the curve; x and y are kept.
+        transform.root.eulerAngles = new Vector3(transform.root.eulerAngles.x, transform.root.eulerAngles.y, curve.Evaluate(timer));
     }
 }

@@ -128,7 +128,8 @@ public enum InputEventType {
 
 public enum CollisionEventType {
     none,
-    damage
+    damage,
+    pickup
 }
 
 public enum InventoryItemClass {

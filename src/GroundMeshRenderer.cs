@@ -237,8 +237,8 @@ public class GroundMeshRenderer : MonoBehaviour
         nextTileId = 0;
 
         mesh = new Mesh();
-        // 16-bit indices can address only 65536 vertices, which is 4681 tiles at 14 vertices each.
-        mesh.indexFormat = IndexFormat.UInt16;
+        // 32-bit indices, since 16-bit ones address only 65536 vertices: 4681 tiles at 14 each.
+        mesh.indexFormat = IndexFormat.UInt32;
         filter.mesh = mesh;
         rend.material = atlasMaterial;
     }
@@ -250,9 +250,10 @@ public class GroundMeshRenderer : MonoBehaviour
             return;
         }
 
-        // The mesh is cleared before new arrays are assigned, so each changed buffer is pushed
-        // again as a whole array.
+        // The mesh is cleared before new arrays are assigned, so every buffer is pushed again as a
+        // whole array.
         mesh.Clear();
+        updateVertices = updateUvs = updateBasics = true;
 
         if(updateVertices)
         {
@@ -523,11 +524,11 @@ public class GroundMeshRenderer : MonoBehaviour
 
         ClientTile surroundingTile = tile.Tile.GetSurroundingTile(side);
 
-        // With no rendered neighbour, the wall is joined back to this tile's own vertices, so it
-        // collapses to nothing.
+        // With no rendered neighbour, the wall's far corners 11 and 10 fall on this tile's own 7 and
+        // 6, so it collapses to nothing.
         if(surroundingTile == null || surroundingTile.MeshProperties.TileIndex < 0)
         {
-            secondVerticesOffset = verticesOffset;
+            secondVerticesOffset = verticesOffset - 4;
         }
         else
         {
@@ -542,7 +543,7 @@ public class GroundMeshRenderer : MonoBehaviour
         triangles[trianglesOffset + 4] = 11 + secondVerticesOffset;
         triangles[trianglesOffset + 5] = 10 + secondVerticesOffset;
 
-        if(secondVerticesOffset < 0)
+        if(10 + secondVerticesOffset < 0)
         {
             Debug.Log($"Negative vertex id, {side}: {secondVerticesOffset}");
         }

@@ -60,7 +60,7 @@ public class InventoryStack
         }
         else
         {
-            if (Reference.FillmentName != otherStack.Reference.ItemName)
+            if (otherStack.Reference == null || Reference.FillmentName != otherStack.Reference.ItemName)
                 return false;
             if (IsFull())
                 return false;

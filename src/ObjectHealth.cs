@@ -85,12 +85,12 @@ public class ObjectHealth : MonoBehaviour
             onHeal.Invoke(damage.Amount);
         }
 
-        // At zero health the object despawns, then IsActive is set and onDeath fires, in that
+        // At zero health the object despawns, then IsActive is cleared and onDeath fires, in that
         // order.
         if(CurrentHealth <= 0f)
         {
             ClientObject.Despawn();
-            ClientObject.IsActive = true;
+            ClientObject.IsActive = false;
             onDeath.Invoke();
         }
         return true;

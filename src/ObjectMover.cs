@@ -175,7 +175,7 @@ public abstract class ObjectMover : MonoBehaviour
                 direction -= 6;
         }
 
-        TryToMoveToTile(ClientObject.ParentTile.TileLocation.GetSurroundingClientTile(direction, 1));
+        TryToMoveToTile(ClientObject.ParentTile.TileLocation.GetSurroundingClientTile(direction, 1), direction);
     }
     bool upRight = false;
 
@@ -183,9 +183,9 @@ public abstract class ObjectMover : MonoBehaviour
     /// <summary>
     /// Attempts to move the object to a given 
     /// </summary>
-    void TryToMoveToTile(ClientTile _targetTile)
+    void TryToMoveToTile(ClientTile _targetTile, int _direction)
     {
-        if ((int)Direction < 6)
+        if (_direction < 6)
         {
             if (!Pathfinder.CanMoveTo(clientObject.ParentTile, _targetTile, MovementPassType, MaxIncreasePerTile))
             {
@@ -195,7 +195,7 @@ public abstract class ObjectMover : MonoBehaviour
         }
         else
         {
-            if (!Pathfinder.CanMoveToDiagonal(clientObject.ParentTile, _targetTile, (int)Direction, MovementPassType, MaxIncreasePerTile))
+            if (!Pathfinder.CanMoveToDiagonal(clientObject.ParentTile, _targetTile, _direction, MovementPassType, MaxIncreasePerTile))
             {
                 OnMovementFail();
                 return;

@@ -6,8 +6,7 @@ public class PickupCollisionEvent : CollisionEvent
 {
     public PickupCollisionEvent(ClientObject origin)
     {
-        // Marked as damage, so ClientObject.OnCollision will cast it to DamageCollisionEvent.
-        EventType = CollisionEventType.damage;
+        EventType = CollisionEventType.pickup;
         Origin = origin;
     }
 }

@@ -23,7 +23,7 @@ public class ProjectileMover : ObjectMover
         // offset 4 gives 70.
         StartHeight = (short)((ClientObject.ParentTile.CurrentHeight + heightOffset) * heightSubsize);
         CurrentDistance = 1;
-        CurrentHeight = (short)(StartHeight + Mathf.RoundToInt(HeightChangePerTile * CurrentDistance));
+        CurrentHeight = (short)(StartHeight + Mathf.CeilToInt(HeightChangePerTile * CurrentDistance));
         MoveToDirection(_direction);
         OverrideMovementAmountY();
         // Raises the visual start point to match StartHeight, which already includes heightOffset.
@@ -44,8 +44,7 @@ public class ProjectileMover : ObjectMover
             Kill();
             return;
         }
-        // Ceil here while ShootAt used Round, so the first leg's height can differ by one
-        // sub-unit.
+        // Rounded up, as in ShootAt and OverrideMovementAmountY.
         CurrentHeight = (short)(StartHeight + Mathf.CeilToInt(HeightChangePerTile * CurrentDistance));
         // Dies once its height is no longer above the tile surface it has entered.
         if (!(CurrentHeight > ClientObject.ParentTile.CurrentHeight * heightSubsize))

@@ -170,10 +170,10 @@ public struct RawLocationData
     {
         // Odd X columns sit shifted (see LocationData.ToWorldPosition), so diagonal steps move Y
         // by an amount that depends on column parity. At distance 1, up-left moves Y by -1 from an
-        // even column and by 0 from an odd one; behind-left moves it by 0 and +1. A negative X
-        // gives -1 from %, which counts as even.
+        // even column and by 0 from an odd one; behind-left moves it by 0 and +1. A negative odd X
+        // gives -1 from %, which counts as odd, as the column it normalises to is.
         bool even = true;
-        if (_tile.X % 2 > 0)     {   even = false;   }
+        if (_tile.X % 2 != 0)     {   even = false;   }
         // Normalised first, so the step starts from a tile inside its chunk.
         RawLocationData _location = new RawLocationData(_chunk, _tile).GetValidatedRawLocation(false);
         // Directions 0 to 5 are the six neighbours, clockwise from upper left. Direction 6 + i is

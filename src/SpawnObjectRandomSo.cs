@@ -23,8 +23,9 @@ public class SpawnObjectRandomSo : SpawnObjectSo
 
 
 	/// <summary>
-	/// Odds are consumed by random draws in 0..1, so an odds value of 2.5 yields about two spawns
-	/// on average; 0 yields none. Positions are uniform over the whole chunk.
+	/// Each whole unit of odds is one spawn and the fraction left is the chance of one more, so an
+	/// odds value of 2.5 yields two or three spawns; 0 yields none. Positions are uniform over the
+	/// whole chunk.
 	/// </summary>
 	public override List<SpawnTask> GetSpawns(ClientChunk chunk)
     {
@@ -32,8 +33,8 @@ public class SpawnObjectRandomSo : SpawnObjectSo
         float odds = OddsPerChunk;
         while (odds > 0)
         {
-            odds -= UnityEngine.Random.Range(0f, 1f);
-            if (odds > 0)
+            odds -= 1f;
+            if (odds > UnityEngine.Random.Range(-1f, 0f))
                 result.Add(new SpawnTask(ClientObjects[UnityEngine.Random.Range(0, ClientObjects.Count)], new RawLocationData(0, 0, UnityEngine.Random.Range(0, StaticValues.ChunkSize), UnityEngine.Random.Range(0, StaticValues.ChunkSize)) + chunk.Tiles[0, 0].TileLocation));
         }
         return result;

@@ -51,11 +51,12 @@ public class BotTests
         GameSession s = Play.Alone(10);
         ClientTile start = Play.Step(s.Player.ParentTile, 4, 2);
         Cobj_HumanoidCreature bot = Play.Enemy(start, 1, s.Scene.BotTree);
-        Cobj_HumanoidCreature enemy = Play.Enemy(Play.Step(start, 3, 5));
+        ClientTile enemyTile = Play.Step(start, 3, 5);
+        Cobj_HumanoidCreature enemy = Play.Enemy(enemyTile);
         Play.Frames(400);
         Assert.Same(enemy, TreeOf(bot).Properties.enemyObject);
         Assert.NotSame(start, bot.ParentTile);
-        Assert.True(Vector2.Distance(bot.ParentTile.GlobalLocation, enemy.ParentTile.GlobalLocation) < Vector2.Distance(start.GlobalLocation, enemy.ParentTile.GlobalLocation));
+        Assert.True(Vector2.Distance(bot.ParentTile.GlobalLocation, enemyTile.GlobalLocation) < Vector2.Distance(start.GlobalLocation, enemyTile.GlobalLocation));
         Assert.True(enemy.Health.CurrentHealth < 100);
     }
 
@@ -119,6 +120,7 @@ public class BotTests
         Play.Frames(6);
         Assert.Equal(AimDirection.UpLeft, turner.Aim.CurrentAimDirection);
         Assert.True(turned.Runs > 0);
+        Assert.True(Play.Asset<AiAct_MovePatternSO>().GetNewAiAction(TreeOf(turner)).IsComplete);
 
         ActionNodeInstance think = Play.Asset<AiAct_ThinkSO>(("frames", (short)3)).GetNewAiAction(TreeOf(turner));
         for (int i = 0; i < 3; i++) think.Update();

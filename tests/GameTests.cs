@@ -105,7 +105,10 @@ public class GameTests
         for (int i = 0; i < 32; i++)
             Assert.Equal((i / 8, i / 2 % 4), (tasks[i].GetValidLocation.Tile.X / 4, tasks[i].GetValidLocation.Tile.Y / 4));
         Assert.Empty(Play.Asset<SpawnObjectRandomSo>(("clientObjects", new List<ClientObject> { session.Scene.Humanoid })).GetSpawns(chunk));
-        Assert.InRange(Play.Asset<SpawnObjectRandomSo>(("clientObjects", new List<ClientObject> { session.Scene.Humanoid }), ("oddsPerChunk", 10f)).GetSpawns(chunk).Count, 10, 30);
+        SpawnObjectRandomSo random = Play.Asset<SpawnObjectRandomSo>(("clientObjects", new List<ClientObject> { session.Scene.Humanoid }), ("oddsPerChunk", 2.5f));
+        List<int> counts = Enumerable.Range(0, 40).Select(i => random.GetSpawns(chunk).Count).ToList();
+        Assert.All(counts, c => Assert.InRange(c, 2, 3));
+        Assert.Contains(3, counts);
     }
 
     [Fact]

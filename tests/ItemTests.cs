@@ -69,8 +69,13 @@ public class ItemTests
         Assert.Contains(enemy, enemy.ParentChunk.DespawningObjects);
         Play.Frames(2);
         Assert.NotNull(Fields.Get<DeathKnock>(enemy, "knockInstance"));
+        Play.Frames(3);
+        Assert.NotEqual(0, enemy.transform.eulerAngles.z);
+        Assert.Equal(0, enemy.transform.eulerAngles.x);
         Play.Frames(15);
         Assert.True(enemy == null);
+        Assert.Null(enemy.ParentTile);
+        Assert.Null(enemy.ParentChunk);
         Assert.DoesNotContain(enemy, tile.RegisteredObjects);
         Assert.DoesNotContain(enemy, tile.ClientChunk.DespawningObjects);
     }
@@ -94,7 +99,7 @@ public class ItemTests
         Assert.Equal(0, health.CurrentHealth);
         Assert.Equal(1, died);
         Assert.Equal(ObjectType.despawningObject, s.Player.ObjectType);
-        Assert.True(s.Player.IsActive);
+        Assert.False(s.Player.IsActive);
     }
 
     [Fact]
@@ -113,6 +118,8 @@ public class ItemTests
         Assert.False(enemy.Collide(hit));
         enemy.ObjectHeight = (byte)s.Player.UpperBound;
         Assert.True(enemy.Collide(hit));
+        Assert.True(enemy.Collide(new PickupCollisionEvent(s.Player)));
+        Assert.Equal(98, enemy.Health.CurrentHealth);
     }
 
     [Fact]
@@ -126,6 +133,7 @@ public class ItemTests
         Assert.Equal(199, target.CurrentHeight);
         Assert.Equal(3, target.LocalMaterialId);
         Assert.Equal(199, onTarget.ObjectHeight);
+        Assert.Equal(target.GlobalPosition, onTarget.transform.position);
         Play.Frames(1);
         Assert.Equal(19.9f, Fields.Get<Mesh>(GroundMeshRenderer.instance, "mesh").vertices[target.MeshProperties.TileIndex * 14].y, 3);
 
@@ -219,6 +227,7 @@ public class ItemTests
         Assert.Equal(20, inventory.Stacks[2].StackSize);
         Assert.Equal(3, more.StackSize);
         Assert.False(inventory.TryAddStack(more));
+        Assert.False(inventory.Stacks[2].TryAddStack(new InventoryStack()));
 
         InventoryStack empty = new InventoryStack();
         Assert.False(empty.TryAddStack(Fields.Set(new InventoryStack(), ("reference", s.Scene.Pickaxe), ("stackSize", (short)1))));

@@ -48,6 +48,13 @@ public class MoveTests
         s.Execute("X");
         Assert.Same(here, s.Player.ParentTile);
 
+        s.Player.Mover.DirectionOffset = 1;
+        Play.Step(here, 0).UpdateTile(230, 5);
+        Play.Step(here, 1).UpdateTile(230, 5);
+        s.Execute("U");
+        Assert.Same(Play.Step(here, 7), s.Player.ParentTile);
+        s.Player.Mover.DirectionOffset = 0;
+
         ClientTile corner = Play.Tile(0, 0, 0, 0);
         Teleport(s.Player, corner);
         s.Execute("E");

@@ -44,7 +44,7 @@ public class WorldTests
 
         ClientTile edge = Play.Step(center, 1, 4);
         int e = edge.MeshProperties.TileIndex * 14;
-        Assert.Equal(new[] { e + 8, e + 7, e + 12, e + 8, e + 12, e + 11 }, mesh.triangles.Skip(edge.MeshProperties.TileIndex * 30 + 18).Take(6));
+        Assert.Equal(new[] { e + 8, e + 7, e + 8, e + 8, e + 8, e + 7 }, mesh.triangles.Skip(edge.MeshProperties.TileIndex * 30 + 18).Take(6));
 
         center.UpdateTile(center.CurrentHeight, 130);
         Play.Frames(1);
@@ -54,6 +54,10 @@ public class WorldTests
         ground.UpdateTileHeight(center.MeshProperties);
         Play.Frames(1);
         Assert.NotSame(vertices, mesh.vertices);
+        ground.UpdateTileMaterial(center.MeshProperties);
+        Play.Frames(1);
+        Assert.Equal(mesh.uv.Length, mesh.vertices.Length);
+        Assert.Equal(mesh.triangles.Length / 30 * 14, mesh.vertices.Length);
 
         ClientTile outside = Play.Step(center, 4, 7);
         edge.Derender();
