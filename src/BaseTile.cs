@@ -62,7 +62,7 @@ public class BaseTile
 	public System.Numerics.Vector2 GlobalLocation
 	{
 		get {return new System.Numerics.Vector2(GlobalTileCoordinates.X * StaticValues.TileOffset.X, GlobalTileCoordinates.Y * StaticValues.TileOffset.Y) +
-						(System.Numerics.Vector2)(StaticValues.EveryOtherTileBaseOffset * (GlobalTileCoordinates.X % 2));
+						StaticValues.EveryOtherTileBaseOffset * (GlobalTileCoordinates.X % 2);
 		
 		}
 	}

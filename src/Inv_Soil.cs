@@ -17,7 +17,7 @@ public class Inv_Soil : InventoryItemSO
     {
         if (aim.AimTarget.ObjectBlockMask.ContainsFlag(ObjectBlockMask.BreakingGround))
             return false;
-        if (aim.AimTarget.CurrentHeight == 255)
+        if (aim.AimTarget.CurrentHeight == byte.MaxValue)
             return false;
         if(!(maxInsertHeight > aim.AimTarget.CurrentHeight - aim.ClientObject.ParentTile.CurrentHeight))
             return false;

@@ -69,7 +69,7 @@ public class ProjectileMover : ObjectMover
     public override void UpdateObjectHeight()
     {
         // Integer division truncates first: 79 sub-units at size 10 gives height 7.
-        ClientObject.ObjectHeight = (byte)Mathf.CeilToInt((float)Mathf.Clamp(((CurrentHeight) / heightSubsize), 0, 255));
+        ClientObject.ObjectHeight = (byte)Mathf.CeilToInt(Mathf.Clamp(CurrentHeight / heightSubsize, 0, 255));
     }
 
     protected override void OnMovementFail()

@@ -98,7 +98,7 @@ public struct RawCoordinate
     }
     public static explicit operator RawCoordinate((byte, byte) coordinate)
     {
-        return new RawCoordinate((short)coordinate.Item1, (short)coordinate.Item2);
+        return new RawCoordinate(coordinate.Item1, coordinate.Item2);
     }
     public static explicit operator RawCoordinate((short, short) coordinate)
     {
