@@ -172,8 +172,8 @@ public class BaseWorld
         }
         if (radius > 1)
         {
-            int linerBefore = 0;
-            int ringBefore = 0;
+            int previousRingStart = 0;
+            int innerRingStart = 0;
             int ringCount = 0;
             int i = 0;
             // Ring r starts at index 1 + 3r(r-1) and holds 6r tiles: ring 1 starts at 1, ring 2 at
@@ -181,11 +181,11 @@ public class BaseWorld
             for (int ring = 2; ring < radius; ring++)
             {
                 // Start of the previous ring. For ring 3 this is 1 + 6 * 1 = 7.
-                linerBefore = 1 + 6 * ((ring - 2) * ((ring - 2) + 1) / 2);
+                previousRingStart = 1 + 6 * ((ring - 2) * ((ring - 2) + 1) / 2);
                 // Start of the ring two steps inward. Ring 3 gives 1. For ring 2 the formula also
                 // gives 1, so it is forced to 0, the centre.
-                ringBefore = 1 + 6 * ((ring - 3) * ((ring - 3) + 1) / 2);
-                if (ringBefore < 0 || ring == 2) { ringBefore = 0; }
+                innerRingStart = 1 + 6 * ((ring - 3) * ((ring - 3) + 1) / 2);
+                if (innerRingStart < 0 || ring == 2) { innerRingStart = 0; }
                 ringCount = ring * 6;
                 i = -1;
                 for (int tile = 0; tile < ringCount; tile++)
@@ -195,19 +195,19 @@ public class BaseWorld
                     if (tile % ring == 0)
                     {
                         i++;
-                        returnTiles.Add(returnTiles[linerBefore + i + i * (ring - 2)].GetSurroundingTileLocation(i));
+                        returnTiles.Add(returnTiles[previousRingStart + i + i * (ring - 2)].GetSurroundingTileLocation(i));
                     }
                     else if (tile != ringCount - 1)
                     {
                         // Edge tiles are a double step (directions 6 to 11) from a tile two rings
                         // inward, which has ring - 2 tiles per side.
-                        returnTiles.Add(returnTiles[ringBefore + (tile % ring - 1) + i * (ring - 2)].GetSurroundingTileLocation(i + 6));
+                        returnTiles.Add(returnTiles[innerRingStart + (tile % ring - 1) + i * (ring - 2)].GetSurroundingTileLocation(i + 6));
                     }
                     else
                     {
                         // The last edge tile wraps back to the first tile of the ring two steps
                         // inward.
-                        returnTiles.Add(returnTiles[ringBefore].GetSurroundingTileLocation(i + 6));
+                        returnTiles.Add(returnTiles[innerRingStart].GetSurroundingTileLocation(i + 6));
                     }
                 }
             }

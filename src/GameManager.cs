@@ -85,19 +85,19 @@ public class GameManager : MonoBehaviour
         // Souls hook
         int localSouls = Settings.instance.LocalPlayerCount;
         // Add dudes
-        int sec = 0;
+        int spawnIndex = 0;
         for (int x = 0; x < Settings.instance.PlayerArmy.Count; x++)
         {
             for (int i = 0; i < Settings.instance.PlayerArmy[x]; i++)
             {
                 // The index advances before it is used, so the first creature goes to spawn point
                 // 1, not 0, and the list wraps back to 0 at its end.
-                sec++;
-                if (sec >= BaseWorld.SpawnPoints.Count)
+                spawnIndex++;
+                if (spawnIndex >= BaseWorld.SpawnPoints.Count)
                 {
-                    sec = 0;
+                    spawnIndex = 0;
                 }
-                Cobj_HumanoidCreature s = ObjectSpawner.instance.Spawn(ObjectSpawnPoolType.creature, x, BaseWorld.SpawnPoints[sec].ClientTile, 1) as Cobj_HumanoidCreature;
+                Cobj_HumanoidCreature s = ObjectSpawner.instance.Spawn(ObjectSpawnPoolType.creature, x, BaseWorld.SpawnPoints[spawnIndex].ClientTile, 1) as Cobj_HumanoidCreature;
                 Teammates.Add(s);
                 // The first LocalPlayerCount creatures spawned get player controllers; every later
                 // creature keeps its default control.
@@ -191,20 +191,20 @@ public class GameManager : MonoBehaviour
         // Only a single-view result is kept as the backup, and it is used when no view yields
         // tiles, so the last picture from one watcher stays drawn.
         if (renderAreas.Count == 1) { 
-            backupTiles = (allTiles);
+            backupTiles = allTiles;
         }
         if (allTiles.Count == 0) {            
             allTiles = backupTiles;
         }
 
-        foreach (RawLocationData ta in allTiles)
+        foreach (RawLocationData location in allTiles)
         {
-            if (ClientWorld.GetTile(ta) == null)
+            if (ClientWorld.GetTile(location) == null)
             {
                 continue;       
             }            
-            renderedTiles.Add(ta.GetValidatedLocation());
-            ClientWorld.GetTile(ta).Render();            
+            renderedTiles.Add(location.GetValidatedLocation());
+            ClientWorld.GetTile(location).Render();            
         }
     }    
 
