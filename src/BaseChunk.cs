@@ -80,8 +80,8 @@ public class BaseChunk
 
         // Converts the tile to a world position scaled by world width, e.g. chunk 2, tile 5 with
         // chunk size 16 and width 256 gives 37/256.
-        float xSample = (float)(StaticValues.ChunkSize * ChunkCoordinates.X + location.Tile.X) / (float)BaseWorld.WorldWidth;
-        float ySample = (float)(StaticValues.ChunkSize * ChunkCoordinates.Y + location.Tile.Y) / (float)BaseWorld.WorldWidth;
+        float xSample = (float)(StaticValues.ChunkSize * ChunkCoordinates.X + location.Tile.X) / BaseWorld.WorldWidth;
+        float ySample = (float)(StaticValues.ChunkSize * ChunkCoordinates.Y + location.Tile.Y) / BaseWorld.WorldWidth;
 
         // Height generation, but split in two to create mountains
         float heightChunk = Mathf.PerlinNoise((BaseWorld.PerlinOffset.x + xSample) / BaseWorld.HeightIntensity, (BaseWorld.PerlinOffset.y + ySample) / BaseWorld.HeightIntensity);
